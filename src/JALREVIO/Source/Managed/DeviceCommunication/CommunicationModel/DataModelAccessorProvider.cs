@@ -1,4 +1,5 @@
 using IXVEVO.CommonTools.CSI;
+using HP.CommonTools.CSI;
 using IXVEVO.InstallConfig.CSI;
 
 namespace IXVEVO.DeviceCommunication.CSI
