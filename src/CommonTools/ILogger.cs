@@ -3,7 +3,7 @@ namespace HP.CommonTools.CSI
     using System;
 
     /// <summary>
-    /// Log categories. They are integers so that a category is passed as it is or cast to int.
+    /// Log categories, passed to the logger as integers.
     /// </summary>
     public static class LogCat
     {

@@ -40,7 +40,7 @@ namespace IXVEVO.DeviceCommunication.CSI
         public JCLWirelessDataModelAccessor(ILogger logger)
         {
             m_logger = logger;
-            m_logger.LogInfo("Entry.", (int)LogCat.DATA_ACCESSOR);
+            m_logger.LogInfo("Entry.", LogCat.DATA_ACCESSOR);
             m_ledmObjectManager = new LedmXmlObjectManager();
             m_ledmObjectManager.ConnectionPollingInterval = 500;
             m_ledmObjectManager.ConnectionTimeout = 30000;
@@ -50,21 +50,21 @@ namespace IXVEVO.DeviceCommunication.CSI
 
         public void ReleaseExclusiveLock()
         {
-            m_logger.LogInfo("JCLWirelessDataModelAccessor ReleaseExclusiveLock called.", (int)LogCat.WIRELESS);
+            m_logger.LogInfo("JCLWirelessDataModelAccessor ReleaseExclusiveLock called.", LogCat.WIRELESS);
             if (true == m_exclusiveAccess)
             {
-                m_logger.LogInfo("Calling ReleaseExclusiveUSBBlock.", (int)LogCat.WIRELESS);
-                m_logger.LogInfo("Port: " + m_exclusiveUSBPortBackup, (int)LogCat.WIRELESS);
-                m_logger.LogInfo("Key: " + m_exclusiveUSBKey, (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Calling ReleaseExclusiveUSBBlock.", LogCat.WIRELESS);
+                m_logger.LogInfo("Port: " + m_exclusiveUSBPortBackup, LogCat.WIRELESS);
+                m_logger.LogInfo("Key: " + m_exclusiveUSBKey, LogCat.WIRELESS);
                 bool result = m_ledmObjectManager.ReleaseExclusiveUSBLock(m_exclusiveUSBPortBackup, m_exclusiveUSBKey);
                 if (true == result)
                 {
-                    m_logger.LogInfo("Exclusive USB lock released.", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Exclusive USB lock released.", LogCat.WIRELESS);
                     m_exclusiveAccess = false;
                 }
                 else 
                 {
-                    m_logger.LogInfo("Exclusive USB lock failed. Lock not released.", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Exclusive USB lock failed. Lock not released.", LogCat.WIRELESS);
                 }
             }
         }
@@ -79,36 +79,36 @@ namespace IXVEVO.DeviceCommunication.CSI
                 bool wirelessdeviceFound = false;
                 try
                 {
-                    m_logger.LogInfo("Entering DoesDeviceHaveWireless.", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Entering DoesDeviceHaveWireless.", LogCat.WIRELESS);
                     CheckIfPortDefined();
                     //Retrieve IO Configuration
                     if (null != m_ledmObjectManager)
                     {
-                        m_logger.LogInfo("DoesDeviceHaveWireless: Object Manager is instantiated", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("DoesDeviceHaveWireless: Object Manager is instantiated", LogCat.WIRELESS);
                         LedmIoMgmtInterface myLEDMioMgmtData = new LedmIoMgmtInterface(m_ledmObjectManager);
 
                         if (null != myLEDMioMgmtData)
                         {
-                            m_logger.LogInfo("DoesDeviceHaveWireless: LEDM interface is instantiated", (int)LogCat.WIRELESS);
+                            m_logger.LogInfo("DoesDeviceHaveWireless: LEDM interface is instantiated", LogCat.WIRELESS);
 
                             if (myLEDMioMgmtData.Supported)
                             {
                                 wirelessdeviceFound = myLEDMioMgmtData.GetIsWirelessSupported();
-                                m_logger.LogInfo("DoesDeviceHaveWireless results = " + wirelessdeviceFound, (int)LogCat.WIRELESS);
+                                m_logger.LogInfo("DoesDeviceHaveWireless results = " + wirelessdeviceFound, LogCat.WIRELESS);
                             }
 
                             // Check if we got a valid response answer
                             m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                            m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                            m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
                         }
                     }
-                    m_logger.LogInfo("Exiting DoesDeviceHaveWireless with result = " + wirelessdeviceFound + ".", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Exiting DoesDeviceHaveWireless with result = " + wirelessdeviceFound + ".", LogCat.WIRELESS);
                     return wirelessdeviceFound;
                 }
                 catch (Exception ex)
                 {
-                    m_logger.LogError("Exception caught:  " + ex.Message, (int)LogCat.WIRELESS);
-                    m_logger.LogError("Determining if device has wireless", (int)LogCat.WIRELESS);
+                    m_logger.LogError("Exception caught:  " + ex.Message, LogCat.WIRELESS);
+                    m_logger.LogError("Determining if device has wireless", LogCat.WIRELESS);
                     throw new ApplicationException("Unable to determine if device has wireless.");
                 }
             }
@@ -123,7 +123,7 @@ namespace IXVEVO.DeviceCommunication.CSI
                 //Retrieve IO Configuration
                 try
                 {
-                    m_logger.LogInfo("Entering IsEthernetCableConnected.", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Entering IsEthernetCableConnected.", LogCat.WIRELESS);
                     CheckIfPortDefined();
                     if (null != m_ledmObjectManager)
                     {
@@ -135,17 +135,17 @@ namespace IXVEVO.DeviceCommunication.CSI
                             {
                                 ethernetstatus = myLEDMioMgmtData.GetIsEthernetCableConnected();
                                 m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                                                 m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                                                 m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
                             }
                         }
                     }
-                    m_logger.LogInfo("Exiting IsEthernetCableConnected with result = " + ethernetstatus + ".", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Exiting IsEthernetCableConnected with result = " + ethernetstatus + ".", LogCat.WIRELESS);
                     return ethernetstatus;
                 }
                 catch (Exception ex)
                 {
-                    m_logger.LogError("Exception caught:  " + ex.Message, (int)LogCat.WIRELESS);
-                    m_logger.LogError("Determining if Ethernet is connected.", (int)LogCat.WIRELESS);
+                    m_logger.LogError("Exception caught:  " + ex.Message, LogCat.WIRELESS);
+                    m_logger.LogError("Determining if Ethernet is connected.", LogCat.WIRELESS);
                     throw new ApplicationException("Unable to determine if Ethernet is connected.");
                 }
             }
@@ -160,7 +160,7 @@ namespace IXVEVO.DeviceCommunication.CSI
 
                 try
                 {
-                    m_logger.LogInfo("Entering IsDeviceAssociatedWithANetwork.", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Entering IsDeviceAssociatedWithANetwork.", LogCat.WIRELESS);
                     CheckIfPortDefined();
                     if (null != m_ledmObjectManager)
                     {
@@ -172,17 +172,17 @@ namespace IXVEVO.DeviceCommunication.CSI
                             {
                                 associatedwithnetwork = myLEDMioMgmtData.GetIsDeviceAssociatedWithANetwork();
                                 m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                                                 m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                                                 m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
                             }
                         }
                     }
-                    m_logger.LogInfo("Exiting IsDeviceAssociatedWithANetwork with result = " + associatedwithnetwork + ".", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Exiting IsDeviceAssociatedWithANetwork with result = " + associatedwithnetwork + ".", LogCat.WIRELESS);
                     return associatedwithnetwork;
                 }
                 catch (Exception ex)
                 {
-                    m_logger.LogError("Exception caught:  " + ex.Message, (int)LogCat.WIRELESS);
-                    m_logger.LogError("Determining if device is associated with a network.", (int)LogCat.WIRELESS);
+                    m_logger.LogError("Exception caught:  " + ex.Message, LogCat.WIRELESS);
+                    m_logger.LogError("Determining if device is associated with a network.", LogCat.WIRELESS);
                     throw new ApplicationException("Unable to determine if device is associated with a network.");
                 }
             }
@@ -194,7 +194,7 @@ namespace IXVEVO.DeviceCommunication.CSI
             WiFiNetworkArchitecture currentNetwork = null;
             try
             {
-                m_logger.LogInfo("Entering GetCurrentWiFiNetwork.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Entering GetCurrentWiFiNetwork.", LogCat.WIRELESS);
                 CheckIfPortDefined();
                 if (null != m_ledmObjectManager)
                 {
@@ -204,20 +204,20 @@ namespace IXVEVO.DeviceCommunication.CSI
                         if (myLEDMioMgmtData.Supported)
                         {                            
                             // First check if the device is associated with a network.
-                            m_logger.LogInfo("Checking if device is associated with a network.", (int)LogCat.WIRELESS);
+                            m_logger.LogInfo("Checking if device is associated with a network.", LogCat.WIRELESS);
                             bool deviceIsAssociatedWithANetwork = myLEDMioMgmtData.GetIsDeviceAssociatedWithANetwork();
                             if (true == deviceIsAssociatedWithANetwork)
                             {
-                                m_logger.LogInfo("Device is indeed associated with a network.", (int)LogCat.WIRELESS);
-                                m_logger.LogInfo("Getting current WiFiNetwork structure.", (int)LogCat.WIRELESS);
+                                m_logger.LogInfo("Device is indeed associated with a network.", LogCat.WIRELESS);
+                                m_logger.LogInfo("Getting current WiFiNetwork structure.", LogCat.WIRELESS);
                                 WifiNetwork tempNetwork = myLEDMioMgmtData.GetCurrentWiFiNetwork();
                                 if (null != tempNetwork)
                                 {
-                                    m_logger.LogInfo("Valid WiFiNetwork structure found.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("Valid WiFiNetwork structure found.", LogCat.WIRELESS);
                                 }
                                 else
                                 {
-                                    m_logger.LogInfo("WiFiNetwork structure is null.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFiNetwork structure is null.", LogCat.WIRELESS);
                                 }
 
                                 currentNetwork = MapWiFiNetworkStructure(tempNetwork);
@@ -226,13 +226,13 @@ namespace IXVEVO.DeviceCommunication.CSI
                     }
                 }
 
-                m_logger.LogInfo("Exiting GetCurrentWiFiNetwork.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Exiting GetCurrentWiFiNetwork.", LogCat.WIRELESS);
                 return currentNetwork;
             }
             catch (Exception ex)
             {
-                m_logger.LogError("Exception caught:  " + ex.Message, (int)LogCat.WIRELESS);
-                m_logger.LogError("Obtaining current WiFiNetwork structure.", (int)LogCat.WIRELESS);               
+                m_logger.LogError("Exception caught:  " + ex.Message, LogCat.WIRELESS);
+                m_logger.LogError("Obtaining current WiFiNetwork structure.", LogCat.WIRELESS);               
                 throw new ApplicationException("Unable to obtain current WiFiNetwork structure.");
             }
         }
@@ -243,7 +243,7 @@ namespace IXVEVO.DeviceCommunication.CSI
             ReturnStatusType result = ReturnStatusType.DEVICE_ERROR;
             try
             {
-                m_logger.LogInfo("Entering TurnOnRadio.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Entering TurnOnRadio.", LogCat.WIRELESS);
                 CheckIfPortDefined();
                 if (null != m_ledmObjectManager)
                 {
@@ -254,7 +254,7 @@ namespace IXVEVO.DeviceCommunication.CSI
                         {
                             bool tempResult = myLEDMioMgmtData.SetWifiAdapterRadioOn();
                             m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                                 m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                                 m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
                             if (true == tempResult)
                             {
                                 result = ReturnStatusType.SUCCESS;
@@ -262,13 +262,13 @@ namespace IXVEVO.DeviceCommunication.CSI
                         }
                     }
                 }
-                m_logger.LogInfo("Exiting TurnOnRadio", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Exiting TurnOnRadio", LogCat.WIRELESS);
                 return result;
             }
             catch (Exception e)
             {
-                m_logger.LogError("Exception caught:  " + e.Message, (int)LogCat.WIRELESS);
-                m_logger.LogError("Exception turning on the radio.", (int)LogCat.WIRELESS);               
+                m_logger.LogError("Exception caught:  " + e.Message, LogCat.WIRELESS);
+                m_logger.LogError("Exception turning on the radio.", LogCat.WIRELESS);               
                 throw new ApplicationException("Unable to turn on radio.");
             }
         }
@@ -278,7 +278,7 @@ namespace IXVEVO.DeviceCommunication.CSI
         {
             try
             {
-                m_logger.LogInfo("Entering InitiateUndirectedScan.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Entering InitiateUndirectedScan.", LogCat.WIRELESS);
                 List<WiFiNetworkArchitecture> networks = new List<WiFiNetworkArchitecture>();
                 CheckIfPortDefined();
                 if (null != m_ledmObjectManager)
@@ -288,10 +288,10 @@ namespace IXVEVO.DeviceCommunication.CSI
                     {
                         if (myLEDMioMgmtData.Supported)
                         {
-                            m_logger.LogInfo("Getting Wifi Networks.", (int)LogCat.WIRELESS);
+                            m_logger.LogInfo("Getting Wifi Networks.", LogCat.WIRELESS);
                             WifiNetworks wifiNetworks = myLEDMioMgmtData.GetWifiNetworks();                            
                             m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                            m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                            m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
                             if (null != wifiNetworks)
                             {
                                 if ((null != wifiNetworks.WifiNetwork) && (wifiNetworks.WifiNetwork.Length > 0))
@@ -300,28 +300,28 @@ namespace IXVEVO.DeviceCommunication.CSI
                                     WiFiNetworkArchitecture network = null;
                                     for (int i = 0; i < availableNetworks.Length; i++)
                                     {
-                                        m_logger.LogInfo("Mapping WiFiNetwork structure for network " + i, (int)LogCat.WIRELESS);
+                                        m_logger.LogInfo("Mapping WiFiNetwork structure for network " + i, LogCat.WIRELESS);
                                         network = MapWiFiNetworkStructure(availableNetworks[i]);
                                         if (null != network)
                                             networks.Add(network);
                                     }
                                 }
                                 else
-                                    m_logger.LogInfo("No wifi networks returned by device", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("No wifi networks returned by device", LogCat.WIRELESS);
                             }
                             else
-                                m_logger.LogInfo("No wifi networks returned by device", (int)LogCat.WIRELESS);
+                                m_logger.LogInfo("No wifi networks returned by device", LogCat.WIRELESS);
                         }
                     }
                 }
 
-                m_logger.LogInfo("Exiting InitiateUndirectedScan", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Exiting InitiateUndirectedScan", LogCat.WIRELESS);
                 return networks;
             }
             catch (Exception e)
             {
-                m_logger.LogError("Exception caught:  " + e.Message, (int)LogCat.WIRELESS);
-                m_logger.LogError("Trying to initiate an undirected scan.", (int)LogCat.WIRELESS);               
+                m_logger.LogError("Exception caught:  " + e.Message, LogCat.WIRELESS);
+                m_logger.LogError("Trying to initiate an undirected scan.", LogCat.WIRELESS);               
                 throw new ApplicationException("Unable to initiate an undirected scan.");
             }
         }
@@ -331,7 +331,7 @@ namespace IXVEVO.DeviceCommunication.CSI
         {
             try
             {
-                m_logger.LogInfo("Entering InitiateDirectedScan.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Entering InitiateDirectedScan.", LogCat.WIRELESS);
                 List<WiFiNetworkArchitecture> networks = new List<WiFiNetworkArchitecture>();
                 if (null != m_ledmObjectManager)
                 {
@@ -342,7 +342,7 @@ namespace IXVEVO.DeviceCommunication.CSI
                         {
                             WifiNetworks wifiNetworks = myLEDMioMgmtData.GetWifiNetworksSSID(SSID);                            
                             m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                                 m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                                 m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
                             if (null != wifiNetworks)
                             {
                                 if ((null != wifiNetworks.WifiNetwork) && (wifiNetworks.WifiNetwork.Length > 0))
@@ -351,28 +351,28 @@ namespace IXVEVO.DeviceCommunication.CSI
                                     WiFiNetworkArchitecture network = null;
                                     for (int i = 0; i < availableNetworks.Length; i++)
                                     {
-                                        m_logger.LogInfo("Mapping WiFiNetwork structure for network " + i, (int)LogCat.WIRELESS);
+                                        m_logger.LogInfo("Mapping WiFiNetwork structure for network " + i, LogCat.WIRELESS);
                                         network = MapWiFiNetworkStructure(availableNetworks[i]);
                                         if (null != network)
                                             networks.Add(network);
                                     }
                                 }
                                 else
-                                    m_logger.LogInfo("No wifi networks returned by device", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("No wifi networks returned by device", LogCat.WIRELESS);
                             }
                             else
-                                m_logger.LogInfo("No wifi networks returned by device", (int)LogCat.WIRELESS);
+                                m_logger.LogInfo("No wifi networks returned by device", LogCat.WIRELESS);
                             
                         }
                     }
                 }
-                m_logger.LogInfo("Exiting InitiateDirectedScan", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Exiting InitiateDirectedScan", LogCat.WIRELESS);
                 return networks;
             }
             catch (Exception e)
             {
-                m_logger.LogError("Exception caught:  " + e.Message, (int)LogCat.WIRELESS);
-                m_logger.LogError("Trying to initiate a directed scan.", (int)LogCat.WIRELESS);               
+                m_logger.LogError("Exception caught:  " + e.Message, LogCat.WIRELESS);
+                m_logger.LogError("Trying to initiate a directed scan.", LogCat.WIRELESS);               
                 throw new ApplicationException("Unable to initiate a directed scan.");
             }
         }
@@ -385,7 +385,7 @@ namespace IXVEVO.DeviceCommunication.CSI
 
             try
             {
-                m_logger.LogInfo("Entering GetDeviceNetworkAttributes.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Entering GetDeviceNetworkAttributes.", LogCat.WIRELESS);
                 CheckIfPortDefined();
                 //Retrieve IO Configuration
                 if (null != m_ledmObjectManager)
@@ -394,7 +394,7 @@ namespace IXVEVO.DeviceCommunication.CSI
                     IoConfigFileClasses.Add("hpLedmIoConfigDyn");
                     Hashtable returnedObjects = m_ledmObjectManager.GetMultipleTreeObjects(IoConfigFileClasses);
                     m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                        m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                        m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
                     hpLedmIoConfigDyn ioConfigData = (hpLedmIoConfigDyn)returnedObjects["hpLedmIoConfigDyn"];
                     if (null != ioConfigData)
                     {
@@ -421,17 +421,17 @@ namespace IXVEVO.DeviceCommunication.CSI
                     }
                 }
 
-                m_logger.LogInfo("IPv4Address = " + result.IPv4Address, (int)LogCat.WIRELESS);
-                m_logger.LogInfo("IPv6Addresses = " + result.IPv6Addresses, (int)LogCat.WIRELESS);
-                m_logger.LogInfo("HardwareAddress = " + result.HardwareAddress, (int)LogCat.WIRELESS);
-                m_logger.LogInfo("HostName = " + result.HostName, (int)LogCat.WIRELESS);
-                m_logger.LogInfo("Exiting GetDeviceNetworkAttributes", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("IPv4Address = " + result.IPv4Address, LogCat.WIRELESS);
+                m_logger.LogInfo("IPv6Addresses = " + result.IPv6Addresses, LogCat.WIRELESS);
+                m_logger.LogInfo("HardwareAddress = " + result.HardwareAddress, LogCat.WIRELESS);
+                m_logger.LogInfo("HostName = " + result.HostName, LogCat.WIRELESS);
+                m_logger.LogInfo("Exiting GetDeviceNetworkAttributes", LogCat.WIRELESS);
                 return result;
             }
             catch (Exception e)
             {
-                m_logger.LogError("Exception caught:  " + e.Message, (int)LogCat.WIRELESS);
-                m_logger.LogError("Trying to get device IP address.", (int)LogCat.WIRELESS);               
+                m_logger.LogError("Exception caught:  " + e.Message, LogCat.WIRELESS);
+                m_logger.LogError("Trying to get device IP address.", LogCat.WIRELESS);               
                 throw new ApplicationException("Unable to get device IP address.");
             }
         }
@@ -443,7 +443,7 @@ namespace IXVEVO.DeviceCommunication.CSI
 
             try
             {
-                m_logger.LogInfo("Entering AssociateWithANetwork.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Entering AssociateWithANetwork.", LogCat.WIRELESS);
                 bool result = false;
                 CheckIfPortDefined();
                 if (null != m_ledmObjectManager)
@@ -453,47 +453,47 @@ namespace IXVEVO.DeviceCommunication.CSI
                     {
                         if (myLEDMioMgmtData.Supported)
                         {
-                            m_logger.LogInfo("SSID equals " + accessPointCredentials.AccessPointSSID, (int)LogCat.WIRELESS);
+                            m_logger.LogInfo("SSID equals " + accessPointCredentials.AccessPointSSID, LogCat.WIRELESS);
 
                             switch (accessPointCredentials.AccessPointEncryptionType)
                             {
                                 case WiFiEncryptionType.none:
                                     encryption = EncryptionType.none;
-                                    m_logger.LogInfo("WiFi Encryption NONE.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFi Encryption NONE.", LogCat.WIRELESS);
                                     break;
 
                                 case WiFiEncryptionType.WEP:
                                     encryption = EncryptionType.WEP;
-                                    m_logger.LogInfo("WiFi Encryption WEP.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFi Encryption WEP.", LogCat.WIRELESS);
                                     break;
 
                                 case WiFiEncryptionType.WPA_Enterprise:
                                     encryption = EncryptionType.WPA_Enterprise;
-                                    m_logger.LogInfo("WiFi Encryption WPA ENTERPRISE.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFi Encryption WPA ENTERPRISE.", LogCat.WIRELESS);
                                     break;
 
                                 case WiFiEncryptionType.WPA_PSK:
                                     encryption = EncryptionType.WPA_PSK;
-                                    m_logger.LogInfo("WiFi Encryption WPA_PSK.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFi Encryption WPA_PSK.", LogCat.WIRELESS);
                                     break;
 
                                 case WiFiEncryptionType.WPA2:
                                     encryption = EncryptionType.WPA2;
-                                    m_logger.LogInfo("WiFi Encryption WPA2.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFi Encryption WPA2.", LogCat.WIRELESS);
                                     break;
 
                                 case WiFiEncryptionType.WPA2_Enterprise:
                                     encryption = EncryptionType.WPA2_Enterprise;
-                                    m_logger.LogInfo("WiFi Encryption WPA2 Enterprise.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFi Encryption WPA2 Enterprise.", LogCat.WIRELESS);
                                     break;
                                 case WiFiEncryptionType.Unknown:
                                     encryption = EncryptionType.none;
-                                    m_logger.LogInfo("WiFi Encryption UNKNOWN.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFi Encryption UNKNOWN.", LogCat.WIRELESS);
                                     break;
 
                                 default:
                                     encryption = EncryptionType.none;
-                                    m_logger.LogInfo("WiFi Encryption DEFAULT.", (int)LogCat.WIRELESS);
+                                    m_logger.LogInfo("WiFi Encryption DEFAULT.", LogCat.WIRELESS);
                                     break;                                
                             }
                             
@@ -504,12 +504,12 @@ namespace IXVEVO.DeviceCommunication.CSI
                             result = myLEDMioMgmtData.SetWifiNetworkAssociation(ledmNetworkCredentials);
                             
                             m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                                 m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                                 m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
 
                         }
                     }
                 } 
-                m_logger.LogInfo("Exiting AssociateWithANetwork with result = " + result.ToString(), (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Exiting AssociateWithANetwork with result = " + result.ToString(), LogCat.WIRELESS);
                      
                 if (true == result)
                     return ReturnStatusType.SUCCESS;
@@ -518,8 +518,8 @@ namespace IXVEVO.DeviceCommunication.CSI
             }
             catch (Exception e)
             {
-                m_logger.LogError("Exception caught:  " + e.Message, (int)LogCat.WIRELESS);
-                m_logger.LogError("Trying to associate with a network.", (int)LogCat.WIRELESS);               
+                m_logger.LogError("Exception caught:  " + e.Message, LogCat.WIRELESS);
+                m_logger.LogError("Trying to associate with a network.", LogCat.WIRELESS);               
                 throw new ApplicationException("Unable to associate with a network.");
             }
         }
@@ -528,7 +528,7 @@ namespace IXVEVO.DeviceCommunication.CSI
         {
             try
             {
-                m_logger.LogInfo("Entering GetVSACodes.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Entering GetVSACodes.", LogCat.WIRELESS);
                 List<WirelessVSACode> codes = new List<WirelessVSACode>();
                 CheckIfPortDefined();
                 if (null != m_ledmObjectManager)
@@ -540,7 +540,7 @@ namespace IXVEVO.DeviceCommunication.CSI
                         {
                             VsaCodes vsaCodes = myLEDMioMgmtData.GetVSAErrorCodes();                            
                             m_logger.LogInfo("Device Response =  " + m_ledmObjectManager.CurrentResponseCode + " " +
-                                 m_ledmObjectManager.CurrentResponseCodeMessage, (int)LogCat.WIRELESS);
+                                 m_ledmObjectManager.CurrentResponseCodeMessage, LogCat.WIRELESS);
                              if((null != vsaCodes) && (null != vsaCodes.VsaCode))
                             {
                                 for (int i = 0; i < vsaCodes.VsaCode.Length; i++)
@@ -549,64 +549,64 @@ namespace IXVEVO.DeviceCommunication.CSI
                                     try
                                     {
                                         code.RuleNumber = Convert.ToInt32(vsaCodes.VsaCode[i].RuleNumber);
-                                        m_logger.LogInfo("VSA rule number: " + code.RuleNumber, (int)LogCat.WIRELESS);
+                                        m_logger.LogInfo("VSA rule number: " + code.RuleNumber, LogCat.WIRELESS);
                                         switch (vsaCodes.VsaCode[i].Severity)
                                         {
                                             case Severity.Debug:
                                                 code.Severity = VSASeverity.Debug;
-                                                m_logger.LogInfo("VSA severity code equals debug.", (int)LogCat.WIRELESS);
+                                                m_logger.LogInfo("VSA severity code equals debug.", LogCat.WIRELESS);
                                                 break;
                                             case Severity.Error:
                                                 code.Severity = VSASeverity.Error;
-                                                m_logger.LogInfo("VSA severity code equals error.", (int)LogCat.WIRELESS);
+                                                m_logger.LogInfo("VSA severity code equals error.", LogCat.WIRELESS);
                                                 break;
                                             case Severity.Fatal:
                                                 code.Severity = VSASeverity.Fatal;
-                                                m_logger.LogInfo("VSA severity code equals fatal.", (int)LogCat.WIRELESS);
+                                                m_logger.LogInfo("VSA severity code equals fatal.", LogCat.WIRELESS);
                                                 break;
                                             case Severity.Info:
                                                 code.Severity = VSASeverity.Info;
-                                                m_logger.LogInfo("VSA severity code equals info.", (int)LogCat.WIRELESS);
+                                                m_logger.LogInfo("VSA severity code equals info.", LogCat.WIRELESS);
                                                 break;
                                             case Severity.StrictWarning:
                                                 code.Severity = VSASeverity.StrictWarning;
-                                                m_logger.LogInfo("VSA severity code equals strict warning.", (int)LogCat.WIRELESS);
+                                                m_logger.LogInfo("VSA severity code equals strict warning.", LogCat.WIRELESS);
                                                 break;
                                             case Severity.Warning:
                                                 code.Severity = VSASeverity.Warning;
-                                                m_logger.LogInfo("VSA severity code equals warning.", (int)LogCat.WIRELESS);
+                                                m_logger.LogInfo("VSA severity code equals warning.", LogCat.WIRELESS);
                                                 break;
                                             default:
                                                 code.Severity = VSASeverity.Unknown;
-                                                m_logger.LogInfo("VSA severity code unknown.", (int)LogCat.WIRELESS);
+                                                m_logger.LogInfo("VSA severity code unknown.", LogCat.WIRELESS);
                                                 break;
                                         }
                                         codes.Add(code);
                                     }
                                     catch (Exception ex)
                                     {
-                                        m_logger.LogError("Exception caught:  " + ex.Message, (int)LogCat.WIRELESS);
-                                        m_logger.LogError(ex, (int)LogCat.WIRELESS);
-                                        m_logger.LogError("Trying to get VSA code rule number.", (int)LogCat.WIRELESS);
+                                        m_logger.LogError("Exception caught:  " + ex.Message, LogCat.WIRELESS);
+                                        m_logger.LogError(ex, LogCat.WIRELESS);
+                                        m_logger.LogError("Trying to get VSA code rule number.", LogCat.WIRELESS);
                                     }
                                 }
                             }
                              else
                              {
-                                 m_logger.LogInfo("Device VSA codes are null.", (int)LogCat.WIRELESS);
+                                 m_logger.LogInfo("Device VSA codes are null.", LogCat.WIRELESS);
                              }
                         }
                     }
                 }
 
-                m_logger.LogInfo("Exiting GetVSACodes.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Exiting GetVSACodes.", LogCat.WIRELESS);
                 return codes;
             }
             catch (Exception e)
             {
-                m_logger.LogError("Exception caught:  " + e.Message, (int)LogCat.INSTALLER_DM);
-                m_logger.LogError(e, (int)LogCat.INSTALLER_DM);
-                m_logger.LogError("Trying to get VSA codes.", (int)LogCat.INSTALLER_DM);                
+                m_logger.LogError("Exception caught:  " + e.Message, LogCat.INSTALLER_DM);
+                m_logger.LogError(e, LogCat.INSTALLER_DM);
+                m_logger.LogError("Trying to get VSA codes.", LogCat.INSTALLER_DM);                
                 throw new ApplicationException("Unable to get VSA codes.");
             }
         }
@@ -627,7 +627,7 @@ namespace IXVEVO.DeviceCommunication.CSI
 
         private void GetExclusiveLock()
         {
-            m_logger.LogInfo("USB path being followed.", (int)LogCat.WIRELESS);
+            m_logger.LogInfo("USB path being followed.", LogCat.WIRELESS);
             //Generate a key
             if (string.IsNullOrEmpty(m_exclusiveUSBKey))
             {
@@ -645,8 +645,8 @@ namespace IXVEVO.DeviceCommunication.CSI
                 m_exclusiveAccess = m_ledmObjectManager.SetExclusiveUSBLock(m_exclusiveUSBKey, m_exclusiveUSBDuration);
                 if (true == m_exclusiveAccess)
                 {
-                    m_logger.LogInfo("Exclusive USB Lock received.", (int)LogCat.WIRELESS);
-                    m_logger.LogInfo("Exclusive USB Key: " + m_exclusiveUSBKey, (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Exclusive USB Lock received.", LogCat.WIRELESS);
+                    m_logger.LogInfo("Exclusive USB Key: " + m_exclusiveUSBKey, LogCat.WIRELESS);
                     /*
                     Back up the initial port so it can be restored at a later point.
                     When we unlock the port there will be [m_exclusiveUSBKey] deeply
@@ -659,7 +659,7 @@ namespace IXVEVO.DeviceCommunication.CSI
                     m_port = string.Format("{0}[{1}]", m_exclusiveUSBPortBackup, m_exclusiveUSBKey);
                     m_ledmObjectManager.DeviceAddress = m_port;
 
-                    m_logger.LogInfo("Exclusive USB Port: " + m_port, (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Exclusive USB Port: " + m_port, LogCat.WIRELESS);
 
                     // Exit the loop
                     break;
@@ -667,8 +667,8 @@ namespace IXVEVO.DeviceCommunication.CSI
                 else
                 {
                     // We have failed to get exclusive lock
-                    m_logger.LogInfo("Exclusive USB Lock not received.", (int)LogCat.WIRELESS);
-                    m_logger.LogInfo("Try: " + i, (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Exclusive USB Lock not received.", LogCat.WIRELESS);
+                    m_logger.LogInfo("Try: " + i, LogCat.WIRELESS);
                     // Sleep a second to allow for blockage to be unlocked.
                     Thread.Sleep(1000);
                 }
@@ -677,12 +677,12 @@ namespace IXVEVO.DeviceCommunication.CSI
 
         public ReturnStatusType Initialize(string port)
         {
-            m_logger.LogInfo(string.Format("Entering Initialize. Port {0}.", port), (int)LogCat.WIRELESS);            
+            m_logger.LogInfo(string.Format("Entering Initialize. Port {0}.", port), LogCat.WIRELESS);            
             if (string.IsNullOrEmpty(port))
             {
                 // If COM port is not selected, default to DefaultUSBPortName to make USB as default connection type for wireless discovery
                 port = DefaultUSBPortName;
-                m_logger.LogError(string.Format("Port is uninitialized. Defaulting to {0}",port), (int)LogCat.WIRELESS);
+                m_logger.LogError(string.Format("Port is uninitialized. Defaulting to {0}",port), LogCat.WIRELESS);
             }
 
             m_port = port;
@@ -699,7 +699,7 @@ namespace IXVEVO.DeviceCommunication.CSI
                 }
                 else
                 {
-                    m_logger.LogError("DataAccessor Initialize Failed.", (int)LogCat.WIRELESS);
+                    m_logger.LogError("DataAccessor Initialize Failed.", LogCat.WIRELESS);
                     throw new Exception("DataAccessor Not Initialized.  Port Value Must Be A Valid String.");
                 }
             }
@@ -709,14 +709,14 @@ namespace IXVEVO.DeviceCommunication.CSI
             }
             else
             {
-                m_logger.LogInfo("Network path being followed.", (int)LogCat.WIRELESS);
+                m_logger.LogInfo("Network path being followed.", LogCat.WIRELESS);
                 //Attempt to connect to the device through TCP
                 m_ledmObjectManager.DeviceConnectionType = XmlObjectManager.ConnectionType.CONNECTION_TCP;
                 m_ledmObjectManager.DeviceAddress = m_port;
                 m_ledmObjectManager.DevicePort = "8080";
                 m_ledmObjectManager.TestFileLocation = string.Empty;
             }
-            m_logger.LogInfo("Exiting Initialize.", (int)LogCat.WIRELESS);
+            m_logger.LogInfo("Exiting Initialize.", LogCat.WIRELESS);
             return ReturnStatusType.SUCCESS;
         }
 
@@ -728,90 +728,90 @@ namespace IXVEVO.DeviceCommunication.CSI
             {
                 if (m_ledmObjectManager.DeviceConnectionType != XmlObjectManager.ConnectionType.CONNECTION_TICKET)
                 {
-                    m_logger.LogError("Device port not defined.", (int)LogCat.WIRELESS);
+                    m_logger.LogError("Device port not defined.", LogCat.WIRELESS);
                     throw new ApplicationException("Device port undefined.");
                 }
             }
-            m_logger.LogInfo("CheckIfPortDefined port: " + m_port, (int)LogCat.WIRELESS);
+            m_logger.LogInfo("CheckIfPortDefined port: " + m_port, LogCat.WIRELESS);
         }
 
         private WiFiNetworkArchitecture MapWiFiNetworkStructure(WifiNetwork currentNetwork)
         {
             WiFiNetworkArchitecture toReturn = null;
-            m_logger.LogInfo("Entering MapWiFiNetworkStructure.", (int)LogCat.WIRELESS);
+            m_logger.LogInfo("Entering MapWiFiNetworkStructure.", LogCat.WIRELESS);
             if (null != currentNetwork)
             {
                 WiFiNetworkArchitecture network = new WiFiNetworkArchitecture(m_logger);
                 network.AccessPointBSSID = currentNetwork.BSSID;
-                m_logger.LogInfo("BSSID = " + network.AccessPointBSSID, (int)LogCat.WIRELESS);
+                m_logger.LogInfo("BSSID = " + network.AccessPointBSSID, LogCat.WIRELESS);
                 switch (currentNetwork.EncryptionType[0])
                 {
                     case EncryptionType.none:
                         network.AccessPointEncryptionType = WiFiEncryptionType.none;
-                        m_logger.LogInfo("Encryption type = none", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Encryption type = none", LogCat.WIRELESS);
                         break;
                     case EncryptionType.WEP:
                         network.AccessPointEncryptionType = WiFiEncryptionType.WEP;
-                        m_logger.LogInfo("Encryption type = WEP", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Encryption type = WEP", LogCat.WIRELESS);
                         break;
                     case EncryptionType.WPA_Enterprise:
                         network.AccessPointEncryptionType = WiFiEncryptionType.WPA_Enterprise;
-                        m_logger.LogInfo("Encryption type = WPA Enterprise", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Encryption type = WPA Enterprise", LogCat.WIRELESS);
                         break;
                     case EncryptionType.WPA_PSK:
                         network.AccessPointEncryptionType = WiFiEncryptionType.WPA_PSK;
-                        m_logger.LogInfo("Encryption type = WPA PSK", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Encryption type = WPA PSK", LogCat.WIRELESS);
                         break;
                     case EncryptionType.WPA2:
                         network.AccessPointEncryptionType = WiFiEncryptionType.WPA2;
-                        m_logger.LogInfo("Encryption type = WPA2", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Encryption type = WPA2", LogCat.WIRELESS);
                         break;
                     case EncryptionType.WPA2_Enterprise:
                         network.AccessPointEncryptionType = WiFiEncryptionType.WPA2_Enterprise;
-                        m_logger.LogInfo("Encryption type = WPA2 Enterprise", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Encryption type = WPA2 Enterprise", LogCat.WIRELESS);
                         break;
                     default:
                         network.AccessPointEncryptionType = WiFiEncryptionType.Unknown;
-                        m_logger.LogInfo("Encryption type = Unknown", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Encryption type = Unknown", LogCat.WIRELESS);
                         break;
                 }
                 try
                 {
                     network.AccessPointSignalStrength = Convert.ToInt32(currentNetwork.SignalInfo.SignalStrength);
-                    m_logger.LogInfo("Signal Strength = " + network.AccessPointSignalStrength, (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Signal Strength = " + network.AccessPointSignalStrength, LogCat.WIRELESS);
                 }
                 catch (Exception e)
                 {
                     network.AccessPointSignalStrength = 0;
-                    m_logger.LogError("Exception caught:  " + e.Message, (int)LogCat.WIRELESS);
-                    m_logger.LogError("Trying to get access point signal strength.", (int)LogCat.WIRELESS);
+                    m_logger.LogError("Exception caught:  " + e.Message, LogCat.WIRELESS);
+                    m_logger.LogError("Trying to get access point signal strength.", LogCat.WIRELESS);
                 }
 
                 network.AccessPointSSID = Encoding.UTF8.GetString(currentNetwork.SSID);
-                m_logger.LogInfo("SSID = " + network.AccessPointSSID, (int)LogCat.WIRELESS);
+                m_logger.LogInfo("SSID = " + network.AccessPointSSID, LogCat.WIRELESS);
 
                 if (false != currentNetwork.CompatibilitySpecified)
                 {
                     if (Compatibility.incompatible == currentNetwork.Compatibility)
                     {
                         network.AccessPointCompatibility = WiFiCompatibility.UnSupported;
-                        m_logger.LogInfo("Access Point Compatibility = Unsupported", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Access Point Compatibility = Unsupported", LogCat.WIRELESS);
                     }
                     else
                     {
                         network.AccessPointCompatibility = WiFiCompatibility.Supported;
-                        m_logger.LogInfo("Access Point Compatibility = Supported", (int)LogCat.WIRELESS);
+                        m_logger.LogInfo("Access Point Compatibility = Supported", LogCat.WIRELESS);
                     }
                 }
                 else
                 {
                     network.AccessPointCompatibility = WiFiCompatibility.Supported;
-                    m_logger.LogInfo("Access Point Compatibility = Supported (not specified)", (int)LogCat.WIRELESS);
+                    m_logger.LogInfo("Access Point Compatibility = Supported (not specified)", LogCat.WIRELESS);
                 }
 
                 toReturn = network;
             }
-            m_logger.LogInfo("Exiting MapWiFiNetworkStructure.", (int)LogCat.WIRELESS);
+            m_logger.LogInfo("Exiting MapWiFiNetworkStructure.", LogCat.WIRELESS);
             return toReturn;
         }
     }
