@@ -713,7 +713,7 @@ namespace IXVEVO.DeviceCommunication.CSI
                 //Attempt to connect to the device through TCP
                 m_ledmObjectManager.DeviceConnectionType = XmlObjectManager.ConnectionType.CONNECTION_TCP;
                 m_ledmObjectManager.DeviceAddress = m_port;
-                m_ledmObjectManager.DevicePort = "8080";
+                m_ledmObjectManager.DevicePort = m_devicePort;
                 m_ledmObjectManager.TestFileLocation = string.Empty;
             }
             m_logger.LogInfo("Exiting Initialize.", LogCat.WIRELESS);
